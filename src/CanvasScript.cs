@@ -60,6 +60,8 @@ public class CanvasScript : MonoBehaviour
     
     public AudioClip[] sounds;
     int getScoreAttempts = 0;
+    // Base address of the event service.
+    public string apiUrl = "https://game-events-api.example";
 
     private void Start()
     {
@@ -474,7 +476,7 @@ public class CanvasScript : MonoBehaviour
             {
             string pCode = PlayerPrefs.GetString("ParticipantCode");
 
-            var clientGame = new RestClient("https://game-events-api.example/Game-Events/getFromParticipant/"+pCode);
+            var clientGame = new RestClient(apiUrl + "/Game-Events/getFromParticipant/"+pCode);
             var requestGame  = new RestRequest(Method.GET);
             requestGame.AddHeader("Authorization", "Bearer YOUR_API_TOKEN");
             IRestResponse<GameEvent> responseGame = clientGame.Execute<GameEvent>(requestGame);
@@ -550,7 +552,7 @@ public class CanvasScript : MonoBehaviour
         string gameCode = PlayerPrefs.GetString("EventCode");
         string participantCode = PlayerPrefs.GetString("ParticipantCode");
 
-        var client = new RestClient("https://game-events-api.example/Game-Events/"+ gameCode +"/participants/"+ participantCode +"/score");
+        var client = new RestClient(apiUrl + "/Game-Events/"+ gameCode +"/participants/"+ participantCode +"/score");
         var request = new RestRequest(Method.PUT);
 
         
@@ -612,7 +614,7 @@ public class CanvasScript : MonoBehaviour
     {
          string gameCode = PlayerPrefs.GetString("EventCode");
         string participantCode = PlayerPrefs.GetString("ParticipantCode");
-        var client = new RestClient("https://game-events-api.example/Game-Events/"+ gameCode +"/Participants/"+ participantCode);
+        var client = new RestClient(apiUrl + "/Game-Events/"+ gameCode +"/Participants/"+ participantCode);
         var request = new RestRequest(Method.GET);
 
         request.AddHeader("Authorization", "Bearer YOUR_API_TOKEN");

@@ -32,6 +32,8 @@ public class MenuScript : MonoBehaviour
     //9-ErrorText
 
     public Text errDisplay;
+    // Base address of the event service.
+    public string apiUrl = "https://game-api.example";
 
 
     /// <summary>
@@ -113,7 +115,7 @@ public class MenuScript : MonoBehaviour
         if (PlayerPrefs.HasKey("EventCode") && PlayerPrefs.HasKey("ParticipantCode") && PlayerPrefs.GetString("EventCode") == "5J2019DiaInternacionalMedioAmbiente") 
         {
             string participantId = PlayerPrefs.GetString("ParticipantCode");
-            var client = new RestClient("https://game-api.example/Game-Events/getFromParticipant/" + participantId);
+            var client = new RestClient(apiUrl + "/Game-Events/getFromParticipant/" + participantId);
             var request = new RestRequest(Method.GET);
             request.AddHeader("Authorization", "Bearer YOUR_API_TOKEN");
             IRestResponse<GameEvent> response = client.Execute<GameEvent>(request);
@@ -195,7 +197,7 @@ public class MenuScript : MonoBehaviour
         // The code is read from the Text component of menus[7] and appended to the URL path as
         // typed.
         string participantId = this.menus[7].GetComponent<Text>().text;
-        var client = new RestClient("https://game-api.example/Game-Events/getFromParticipant/" + participantId);
+        var client = new RestClient(apiUrl + "/Game-Events/getFromParticipant/" + participantId);
         var request = new RestRequest(Method.GET);
         request.AddHeader("Authorization", "Bearer YOUR_API_TOKEN");
         IRestResponse<GameEvent> response = client.Execute<GameEvent>(request);
@@ -240,7 +242,7 @@ public class MenuScript : MonoBehaviour
         string participantId = "Participant01";
         // When url is true, a public test endpoint is used instead of the event service; otherwise
         // the fixed participant is queried.
-        var client = url ? new RestClient("https://reqres.in/api/users/2") : new RestClient("https://game-api.example/Game-Events/getFromParticipant/" + participantId);
+        var client = url ? new RestClient("https://reqres.in/api/users/2") : new RestClient(apiUrl + "/Game-Events/getFromParticipant/" + participantId);
         var request = new RestRequest(Method.GET);
         request.AddHeader("Authorization", "Bearer YOUR_API_TOKEN");
         IRestResponse<GameEvent> response = client.Execute<GameEvent>(request);
@@ -280,7 +282,7 @@ public class MenuScript : MonoBehaviour
         //Hardcode
         string eventId = "5J2019DiaInternacionalMedioAmbiente";
         string participantId = "Participant01";
-        var client = url ? new RestClient("https://reqres.in/api/users/2") : new RestClient("https://game-api.example/Game-Events/" + eventId + "/participants/" + participantId + "/score");;
+        var client = url ? new RestClient("https://reqres.in/api/users/2") : new RestClient(apiUrl + "/Game-Events/" + eventId + "/participants/" + participantId + "/score");;
         var request = new RestRequest(Method.PUT);
         // Only scoreToAdd is set; the event and participant travel in the URL path, leaving the
         // other AddScore fields null in the body.
