@@ -211,7 +211,7 @@ public class PlayerScript : MonoBehaviour
         if (canMove)
         {
             //Horizontal input until dash
-            if (Input.GetAxisRaw("Horizontal") > 0)
+            if (Input.GetAxisRaw("Horizontal") > 0 || uiAxis > 0)
             {
                 if (dashed != 1)
                 {
@@ -219,7 +219,7 @@ public class PlayerScript : MonoBehaviour
                     facing = true;
                 }
             }
-            else if (Input.GetAxisRaw("Horizontal") < 0)
+            else if (Input.GetAxisRaw("Horizontal") < 0 || uiAxis < 0)
             {
                 if (dashed != 1)
                 {
@@ -233,7 +233,7 @@ public class PlayerScript : MonoBehaviour
             }
 
             //Vertical input until dash
-            if (Input.GetAxisRaw("Vertical") > 0)
+            if (Input.GetAxisRaw("Vertical") > 0 || uiJump)
             {
                 if (ctrl.isGrounded)
                 {
@@ -255,7 +255,7 @@ public class PlayerScript : MonoBehaviour
             }            
 
             //Dash
-            if (Input.GetKeyDown("space"))
+            if (Input.GetKeyDown("space") || uiDash)
             {
                 if (dashed == 0)
                 {
@@ -284,7 +284,7 @@ public class PlayerScript : MonoBehaviour
             }
 
             //Attack
-            if (Input.GetKeyDown("z"))
+            if (Input.GetKeyDown("z") || uiAtt)
             {
                 if (attackCD <= 0)
                 {
