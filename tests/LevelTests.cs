@@ -69,7 +69,9 @@ public class LevelTests
     {
         Load("1", "wait 1");
         Teleport(34);
-        Run("key z", "wait 10");
+        Run("key z");
+        Find("Player").GetComponent<CharacterController>().enabled = false;
+        Run("wait 10");
         Assert.Null(Find("CartroBox"));
         Assert.NotNull(Find("LootCaixa(Clone)"));
         Assert.NotNull(Find("EnemyParts(Clone)"));
