@@ -117,7 +117,7 @@ public class ScriptTests
     class Settings
     {
         [GetSet("intensity"), Min(0)] public float intensity = 1;
-        [Trackball("GetLift"), TrackballGroup] public Vector3 lift = Vector3.zero;
+        [Trackball("GetLift"), TrackballGroup] public Vector3 lift = Vector3.one;
     }
 
     [Fact]
