@@ -69,17 +69,18 @@ namespace UnityEngine
                 return;
             }
             isGrounded = false;
+            List<Collider> solids = Physics.Solids().ToList();
             for (int axis = 0; axis < 3; axis++)
             {
                 if (motion[axis] == 0)
                 {
                     continue;
                 }
-                List<Collider> before = Physics.Solids().Where(Overlaps).ToList();
+                List<Collider> before = solids.Where(Overlaps).ToList();
                 Vector3 p = transform.position;
                 p[axis] += motion[axis];
                 transform.position = p;
-                foreach (Collider solid in Physics.Solids().Where(s => s != this && Overlaps(s) && !before.Contains(s)))
+                foreach (Collider solid in solids.Where(s => Overlaps(s) && !before.Contains(s)))
                 {
                     var (min, max) = Box();
                     var (smin, smax) = solid.Box();
