@@ -60,6 +60,7 @@ public class CanvasScript : MonoBehaviour
     
     public AudioClip[] sounds;
     int getScoreAttempts = 0;
+    int sendScoreAttempts = 0;
     // Base address of the event service.
     public string apiUrl = "https://game-events-api.example";
 
@@ -582,8 +583,9 @@ public class CanvasScript : MonoBehaviour
             ShowSubmittedScore();
             }
         }
-        else
+        else if(sendScoreAttempts < 3)
         {
+            sendScoreAttempts++;
             SendScore(goToMenu);
         }
 

@@ -50,6 +50,7 @@ public class PlayerScript : MonoBehaviour
     float hpCD;
     CanvasScript canvas;
     GameObject lastCheckpoint;
+    Vector3 iniPos;
 
     //Mobile UI buttons
     float uiAxis;
@@ -65,6 +66,7 @@ public class PlayerScript : MonoBehaviour
     void Start()
     {
         ctrl = GetComponent<CharacterController>();
+        iniPos = transform.position;
 
         canvas = GameObject.Find("Canvas").GetComponent<CanvasScript>();
         canvas.player = gameObject;
@@ -415,8 +417,8 @@ public class PlayerScript : MonoBehaviour
         {
             hpCD -= Time.deltaTime;
             rendModel[0].enabled = !rendModel[0].enabled;
-            rendModel[1].enabled = !rendModel[0].enabled;
-            rendModel[2].enabled = !rendModel[0].enabled;
+            rendModel[1].enabled = rendModel[0].enabled;
+            rendModel[2].enabled = rendModel[0].enabled;
         }
         if (hpCD <= 0)
         {
@@ -430,7 +432,7 @@ public class PlayerScript : MonoBehaviour
         if (hp <= 0)
         {
             ctrl.enabled = false;
-            transform.position = lastCheckpoint.transform.position;
+            transform.position = lastCheckpoint != null ? lastCheckpoint.transform.position : iniPos;
             ctrl.enabled = true;
             tempLootList.Clear();
             hp = 3;

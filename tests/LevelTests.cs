@@ -115,6 +115,12 @@ public class LevelTests
         Assert.NotNull(Find("CollectLata1"));
         Assert.NotNull(Find("ClinexBox"));
         Assert.True(new[] { "Heart0", "Heart1", "Heart2" }.All(h => Find(h) != null));
+
+        Load("1");
+        Find("Checkpoint Start").SetActive(false);
+        Run("wait 1");
+        Teleport(55);
+        Until(() => Position("Player").x < 1, 300);
     }
 
     [Fact]
@@ -266,6 +272,11 @@ public class LevelTests
         Assert.Equal("Puntuación: 0", Text("SubmitScore"));
         Run("click Canvas CancelExit 1");
         Assert.Null(Find("SubmitExitPanel"));
+        PlayerPrefs.SetString("ParticipantCode", "Nobody");
+        Run("click Canvas ExitMenu", "click Canvas SendScoreAnd 1", "wait 1");
+        Assert.Equal("2", Scene);
+        Assert.NotNull(Find("SubmitExitPanel"));
+        PlayerPrefs.SetString("ParticipantCode", "Participant01");
         int attempts = Participant("Participant01").GetProperty("attempts").GetInt32();
         Run("click Canvas SendScoreAnd 1", "wait 1");
         Assert.Equal("0", Scene);
