@@ -1,5 +1,5 @@
-// Jobs L1 to L13 and S1 through the example's level scenes 1 and 2, against the event service
-// stand-in, then the rules that the container game and the endings rest on.
+// The levels, the example's scenes 1 and 2, played against the event service stand-in, then the
+// rules that the container game and the endings rest on.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,5 @@
-// Jobs M1 to M6 through MenuScript in the example's scene 0, and S2 in the wheel scene, against the
-// event service stand-in.
+// The main menu through MenuScript in the example's scene 0, and the wheel scene, against the event
+// service stand-in.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
