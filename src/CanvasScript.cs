@@ -342,7 +342,7 @@ public class CanvasScript : MonoBehaviour
             tutorialElements[4].SetActive(false);
             for(int i = 0; i < 3; i++)
             {
-                ParticleSystem.EmissionModule emission = encParts[i].GetComponent<ParticleSystem>().emission;;
+                ParticleSystem.EmissionModule emission = encParts[i].GetComponent<ParticleSystem>().emission;
                 emission.enabled = false;
 
             }

@@ -30,10 +30,10 @@ public class EnemyScript : MonoBehaviour
                 for(int i = 0; i < loot.Length; i++)
                 {
                     Vector3 cPos = new Vector3(this.transform.position.x + Random.Range(-0.5f, 0.5f), this.transform.position.y + Random.Range(0,0.5f), this.transform.position.z);
-                    GameObject parte = Instantiate(loot[i], cPos, loot[i].transform.rotation);
+                    Instantiate(loot[i], cPos, loot[i].transform.rotation);
                 }
 
-                GameObject enc = Instantiate(parts, this.transform.position, parts.transform.rotation);
+                Instantiate(parts, this.transform.position, parts.transform.rotation);
                 Destroy(other.gameObject);
                 Instantiate(deathSound, this.transform.position, this.transform.rotation);
                 GameObject.Find("Player").GetComponent<PlayerScript>().deadEnemies.Add(this.gameObject);

@@ -282,7 +282,7 @@ public class MenuScript : MonoBehaviour
         //Hardcode
         string eventId = "5J2019DiaInternacionalMedioAmbiente";
         string participantId = "Participant01";
-        var client = url ? new RestClient("https://reqres.in/api/users/2") : new RestClient(apiUrl + "/Game-Events/" + eventId + "/participants/" + participantId + "/score");;
+        var client = url ? new RestClient("https://reqres.in/api/users/2") : new RestClient(apiUrl + "/Game-Events/" + eventId + "/participants/" + participantId + "/score");
         var request = new RestRequest(Method.PUT);
         // Only scoreToAdd is set; the event and participant travel in the URL path, leaving the
         // other AddScore fields null in the body.
