@@ -236,13 +236,13 @@ public class MenuScript : MonoBehaviour
         errDisplay.text = "GET Status: " + response.StatusCode + "----Exception: " + response.ErrorException;
     }
 
-    public void DoTestGet(bool url)
+    public void DoTestGet(bool useTestUrl)
     {
         //Hardcoded
         string participantId = "Participant01";
-        // When url is true, a public test endpoint is used instead of the event service; otherwise
-        // the fixed participant is queried.
-        var client = url ? new RestClient("https://reqres.in/api/users/2") : new RestClient(apiUrl + "/Game-Events/getFromParticipant/" + participantId);
+        // When useTestUrl is true, a public test endpoint is used instead of the event service;
+        // otherwise the fixed participant is queried.
+        var client = useTestUrl ? new RestClient("https://reqres.in/api/users/2") : new RestClient(apiUrl + "/Game-Events/getFromParticipant/" + participantId);
         var request = new RestRequest(Method.GET);
         request.AddHeader("Authorization", "Bearer YOUR_API_TOKEN");
         IRestResponse<GameEvent> response = client.Execute<GameEvent>(request);
@@ -277,12 +277,12 @@ public class MenuScript : MonoBehaviour
         errDisplay.text = "GET Status: " + response.StatusCode + "----Exception: " + response.ErrorException;
     }
 
-    public void DoTestPut(bool url)
+    public void DoTestPut(bool useTestUrl)
     {
         //Hardcode
         string eventId = "5J2019DiaInternacionalMedioAmbiente";
         string participantId = "Participant01";
-        var client = url ? new RestClient("https://reqres.in/api/users/2") : new RestClient(apiUrl + "/Game-Events/" + eventId + "/participants/" + participantId + "/score");
+        var client = useTestUrl ? new RestClient("https://reqres.in/api/users/2") : new RestClient(apiUrl + "/Game-Events/" + eventId + "/participants/" + participantId + "/score");
         var request = new RestRequest(Method.PUT);
         // Only scoreToAdd is set; the event and participant travel in the URL path, leaving the
         // other AddScore fields null in the body.
